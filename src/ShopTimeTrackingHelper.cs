@@ -1,0 +1,19 @@
+using System.Web.UI;
+
+namespace ShopTimeTracking.Controllers
+{
+    public static class ShopTimeTrackingHelper
+    {
+        public static readonly string[,] PunchTypes =
+        {
+            {"ShiftIn", "Begin Shift"},
+            {"ShiftOut", "End Shift"},
+        };
+        public static readonly string[] Locations =
+        {
+            "FAB",
+            "SHP",
+            "UM"
+        };
+    }
+}
