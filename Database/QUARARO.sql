@@ -1,0 +1,57 @@
+-- ShopTimeTracking database for MariaDB: tables, sample rows and the stored procedures that the controller calls.
+DROP DATABASE IF EXISTS QUARARO;
+CREATE DATABASE QUARARO;
+CREATE USER IF NOT EXISTS 'shoptime'@'localhost' IDENTIFIED BY 'shoptime';
+GRANT ALL ON QUARARO.* TO 'shoptime'@'localhost';
+USE QUARARO;
+
+CREATE TABLE Location (LocationID INT AUTO_INCREMENT PRIMARY KEY, LocationAbbreviation VARCHAR(10) NOT NULL);
+CREATE TABLE Department (DepartmentID INT AUTO_INCREMENT PRIMARY KEY, DepartmentNumber VARCHAR(10) NOT NULL,
+  DepartmentName VARCHAR(50) NOT NULL, LocationID INT NOT NULL REFERENCES Location (LocationID));
+CREATE TABLE WorkPeriod (WorkPeriodID INT AUTO_INCREMENT PRIMARY KEY, WorkPeriodName VARCHAR(50) NOT NULL);
+CREATE TABLE WorkPeriodDetail (WorkPeriodDetailID INT AUTO_INCREMENT PRIMARY KEY, WorkPeriodID INT NOT NULL,
+  ShiftStartDay VARCHAR(10) NOT NULL, ShiftStartTime TIME NOT NULL, ShiftEndTime TIME NOT NULL);
+CREATE TABLE Employee (EmployeeID INT PRIMARY KEY, EmployeeName VARCHAR(50) NOT NULL,
+  WorkleaderFlag BOOLEAN NOT NULL DEFAULT FALSE, AdminFlag BOOLEAN NOT NULL DEFAULT FALSE, EmailAddress VARCHAR(100),
+  WorkleaderID INT, WorkPeriodID INT, PasswordPIN INT);
+CREATE TABLE ShiftPunch (PunchID INT AUTO_INCREMENT PRIMARY KEY, EmployeeID INT NOT NULL, PunchTime DATETIME NOT NULL,
+  Location VARCHAR(10) NOT NULL, PunchType VARCHAR(10) NOT NULL, WebcamImage MEDIUMBLOB);
+CREATE TABLE JobTime (JobTimeID INT AUTO_INCREMENT PRIMARY KEY, EmployeeID INT NOT NULL, Location VARCHAR(10) NOT NULL,
+  DepartmentID INT NOT NULL, TimeEntry FLOAT NOT NULL, OrderNumber INT NOT NULL, OvertimeFlag BOOLEAN NOT NULL,
+  EntryTime DATETIME NOT NULL);
+CREATE TABLE OrderNumber (OrderNumber INT NOT NULL, Location VARCHAR(10) NOT NULL, PRIMARY KEY (OrderNumber, Location));
+CREATE TABLE Overtime (OvertimeID INT AUTO_INCREMENT PRIMARY KEY, EmployeeID INT NOT NULL, WorkleaderID INT,
+  OvertimeStartTime DATETIME NOT NULL, OvertimeEndTime DATETIME NOT NULL);
+CREATE TABLE TimeOff (TimeOffID INT AUTO_INCREMENT PRIMARY KEY, EmployeeID INT NOT NULL, WorkleaderID INT,
+  TimeOffTypeID INT NOT NULL, TimeOffStartTime DATETIME NOT NULL, TimeOffEndTime DATETIME NOT NULL);
+CREATE TABLE DashboardReport (ReportName VARCHAR(100) NOT NULL, ReportURL VARCHAR(300) NOT NULL);
+
+INSERT INTO Location (LocationAbbreviation) VALUES ('FAB'), ('SHP'), ('UM');
+INSERT INTO Department (DepartmentNumber, DepartmentName, LocationID) VALUES
+  ('100', 'Welding', 1), ('110', 'Assembly', 1), ('200', 'Shipping', 2), ('300', 'Maintenance', 3);
+INSERT INTO WorkPeriod (WorkPeriodName) VALUES ('Day Shift'), ('Night Shift');
+INSERT INTO WorkPeriodDetail (WorkPeriodID, ShiftStartDay, ShiftStartTime, ShiftEndTime) VALUES
+  (1, 'Monday', '07:00', '15:30'), (1, 'Tuesday', '07:00', '15:30'), (2, 'Monday', '22:00', '06:30');
+INSERT INTO Employee (EmployeeID, EmployeeName, WorkleaderFlag, AdminFlag, EmailAddress, WorkleaderID, WorkPeriodID, PasswordPIN) VALUES
+  (1001, 'Alice Admin', TRUE, TRUE, 'alice@example.com', NULL, 1, 4321),
+  (1002, 'Bob Leader', TRUE, FALSE, 'bob@example.com', 1001, 1, 1111),
+  (1003, 'Carl Welder', FALSE, FALSE, NULL, 1002, 1, NULL),
+  (1004, 'Dana Fitter', FALSE, FALSE, NULL, 1002, 2, NULL),
+  (1005, 'Eve Shipper', FALSE, FALSE, NULL, NULL, NULL, NULL);
+INSERT INTO OrderNumber (OrderNumber, Location) VALUES (5001, 'FAB'), (5002, 'FAB'), (6001, 'SHP'), (7001, 'UM');
+INSERT INTO DashboardReport (ReportName, ReportURL) VALUES
+  ('Hours by job', 'http://reports.example.com/HoursByJob'), ('Punch exceptions', 'http://reports.example.com/PunchExceptions');
+
+DELIMITER //
+CREATE PROCEDURE Select_EmployeeInformation(EmployeeID INT)
+BEGIN
+  IF EmployeeID IS NULL THEN
+    SELECT e.EmployeeName, e.EmployeeID, e.WorkleaderFlag FROM Employee e ORDER BY e.EmployeeName;
+  END IF;
+END //
+CREATE PROCEDURE Select_DepartmentInformation()
+  SELECT d.DepartmentID, d.DepartmentNumber, d.DepartmentName, d.LocationID, l.LocationAbbreviation
+  FROM Department d JOIN Location l ON l.LocationID = d.LocationID ORDER BY d.DepartmentNumber //
+CREATE PROCEDURE Select_WorkPeriodInformation()
+  SELECT WorkPeriodID, WorkPeriodName FROM WorkPeriod ORDER BY WorkPeriodName //
+DELIMITER ;

@@ -1,0 +1,1 @@
+<%@ Application Inherits="ShopTimeTracking.MvcApplication" Language="C#" %>
