@@ -54,4 +54,29 @@ CREATE PROCEDURE Select_DepartmentInformation()
   FROM Department d JOIN Location l ON l.LocationID = d.LocationID ORDER BY d.DepartmentNumber //
 CREATE PROCEDURE Select_WorkPeriodInformation()
   SELECT WorkPeriodID, WorkPeriodName FROM WorkPeriod ORDER BY WorkPeriodName //
+CREATE PROCEDURE Create_ShiftTimeEntry(EmployeeID INT, Location VARCHAR(10), PunchType VARCHAR(10), WebcamImage MEDIUMBLOB)
+BEGIN
+  DECLARE LastPunch VARCHAR(10) DEFAULT (SELECT p.PunchType FROM ShiftPunch p WHERE p.EmployeeID = EmployeeID
+    ORDER BY p.PunchTime DESC, p.PunchID DESC LIMIT 1);
+  DECLARE Name VARCHAR(50) DEFAULT (SELECT e.EmployeeName FROM Employee e WHERE e.EmployeeID = EmployeeID);
+  DECLARE Label VARCHAR(20) DEFAULT IF(PunchType = 'ShiftIn', 'Begin Shift', 'End Shift');
+  IF PunchType = COALESCE(LastPunch, 'ShiftOut') THEN
+    SELECT CONCAT(Label, ' not recorded for ', Name,
+      IF(LastPunch IS NULL, ': there is no Begin Shift before it.', CONCAT(': the last punch is already ', Label, '.'))) AS Message;
+  ELSE
+    INSERT INTO ShiftPunch (EmployeeID, PunchTime, Location, PunchType, WebcamImage) VALUES (EmployeeID, NOW(), Location, PunchType, WebcamImage);
+    SELECT CONCAT(Label, ' recorded for ', Name, ' at ', Location, ' on ', DATE_FORMAT(NOW(), '%Y-%m-%d %H:%i'), '.') AS Message;
+  END IF;
+END //
+CREATE PROCEDURE Create_JobTimeEntry(EmployeeID INT, Location VARCHAR(10), DepartmentID INT, TimeEntry FLOAT, OrderNumber INT, OvertimeFlag BOOLEAN)
+BEGIN
+  INSERT INTO JobTime (EmployeeID, Location, DepartmentID, TimeEntry, OrderNumber, OvertimeFlag, EntryTime)
+    VALUES (EmployeeID, Location, DepartmentID, TimeEntry, OrderNumber, OvertimeFlag, NOW());
+  SELECT CONCAT(TimeEntry, ' hours booked to job ', OrderNumber, ' at ', Location, IF(OvertimeFlag, ' as overtime.', '.')) AS Message;
+END //
+CREATE PROCEDURE Validate_OrderNumber(OrderNumber INT, Location VARCHAR(10))
+BEGIN
+  DECLARE Known INT DEFAULT EXISTS (SELECT 1 FROM OrderNumber o WHERE o.OrderNumber = OrderNumber AND o.Location = Location);
+  SELECT Known;
+END //
 DELIMITER ;

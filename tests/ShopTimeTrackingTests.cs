@@ -16,7 +16,7 @@ namespace ShopTimeTracking.Tests
         public void EachPageHasItsView()
         {
             var root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../..");
-            foreach (var page in new[] { "Index" })
+            foreach (var page in new[] { "Index", "Payroll", "PayrollOnly", "JobTime", "Balances" })
                 Assert.True(File.Exists(Path.Combine(root, "Views/ShopTimeTracking", page + ".cshtml")), page);
         }
 
@@ -29,6 +29,25 @@ namespace ShopTimeTracking.Tests
             Assert.False(employees.Single(e => e.employeeID == 1003).workleaderFlag);
             Assert.Equal("SHP", controller.GetDepartments().Single(d => d.departmentNumber == "200").locationAbbreviation);
             Assert.Contains(controller.GetShifts(), s => s.shiftName == "Night Shift");
+        }
+    
+
+        [Fact]
+        public void PunchIsRecordedAndARepeatedPunchTypeRefused()
+        {
+            var image = Convert.ToBase64String(new byte[] { 1, 2, 3 });
+            Assert.Contains("no Begin Shift", controller.PayrollSubmit(1005, "SHP", "ShiftOut", image));
+            Assert.StartsWith("Begin Shift recorded for Eve Shipper", controller.PayrollSubmit(1005, "SHP", "ShiftIn", image));
+            Assert.Contains("already Begin Shift", controller.PayrollSubmit(1005, "SHP", "ShiftIn", image));
+            Assert.StartsWith("End Shift recorded", controller.PayrollSubmit(1005, "SHP", "ShiftOut", image));
+        }
+
+        [Fact]
+        public void JobTimeIsBookedToAJobNumberKnownAtItsLocation()
+        {
+            Assert.True(controller.CheckJobNumber(6001, "SHP", 1005));
+            Assert.False(controller.CheckJobNumber(6001, "FAB", 1005));
+            Assert.Equal("2.5 hours booked to job 6001 at SHP as overtime.", controller.JobTimeSubmit(1005, "SHP", 3, 2.5f, 6001, "true"));
         }
     }
 }

@@ -1,0 +1,13 @@
+// Shared by the pages: posts the fields named by their ids (the controller's parameter names) and hands on the answer.
+function $(id) { return document.getElementById(id); }
+function fields(names) {
+    var data = new FormData();
+    names.forEach(function (name) { data.append(name, $(name).type == 'checkbox' ? $(name).checked : $(name).value); });
+    return data;
+}
+function send(url, data, done) {
+    var request = new XMLHttpRequest();
+    request.open('POST', url);
+    request.onload = function () { done(request.responseText); };
+    request.send(data);
+}
