@@ -79,4 +79,11 @@ BEGIN
   DECLARE Known INT DEFAULT EXISTS (SELECT 1 FROM OrderNumber o WHERE o.OrderNumber = OrderNumber AND o.Location = Location);
   SELECT Known;
 END //
+CREATE PROCEDURE Validate_PasswordPIN(EmployeeID INT, PasswordPIN INT)
+BEGIN
+  DECLARE ResultBit INT DEFAULT EXISTS (SELECT 1 FROM Employee e WHERE e.EmployeeID = EmployeeID AND e.AdminFlag AND e.PasswordPIN = PasswordPIN);
+  SELECT ResultBit;
+END //
+CREATE PROCEDURE Select_DashboardReports()
+  SELECT ReportName, ReportURL FROM DashboardReport //
 DELIMITER ;

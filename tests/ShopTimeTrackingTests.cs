@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Collections.Generic;
+using System.Web.Mvc;
 using ShopTimeTracking.Controllers;
 using Xunit;
 
@@ -16,7 +18,7 @@ namespace ShopTimeTracking.Tests
         public void EachPageHasItsView()
         {
             var root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../..");
-            foreach (var page in new[] { "Index", "Payroll", "PayrollOnly", "JobTime", "Balances" })
+            foreach (var page in new[] { "Index", "Payroll", "PayrollOnly", "JobTime", "Balances", "Admin", "Dashboard" })
                 Assert.True(File.Exists(Path.Combine(root, "Views/ShopTimeTracking", page + ".cshtml")), page);
         }
 
@@ -48,6 +50,22 @@ namespace ShopTimeTracking.Tests
             Assert.True(controller.CheckJobNumber(6001, "SHP", 1005));
             Assert.False(controller.CheckJobNumber(6001, "FAB", 1005));
             Assert.Equal("2.5 hours booked to job 6001 at SHP as overtime.", controller.JobTimeSubmit(1005, "SHP", 3, 2.5f, 6001, "true"));
+        }
+    
+
+        [Fact]
+        public void AdminPinIsAcceptedOnlyForAnAdminsOwnPin()
+        {
+            Assert.Equal(1, controller.AdminPass(1001, 4321));
+            Assert.Equal(0, controller.AdminPass(1001, 1111));
+            Assert.Equal(0, controller.AdminPass(1002, 1111));
+        }
+
+        [Fact]
+        public void DashboardListsTheReports()
+        {
+            var reports = (List<List<string>>)((ViewResult)controller.Dashboard()).Model;
+            Assert.Contains(reports, report => report[0] == "Hours by job" && report[1].EndsWith("/HoursByJob"));
         }
     }
 }
