@@ -47,6 +47,10 @@ CREATE PROCEDURE Select_EmployeeInformation(EmployeeID INT)
 BEGIN
   IF EmployeeID IS NULL THEN
     SELECT e.EmployeeName, e.EmployeeID, e.WorkleaderFlag FROM Employee e ORDER BY e.EmployeeName;
+  ELSE
+    SELECT e.EmployeeName, e.EmployeeID, e.WorkleaderFlag, e.AdminFlag, e.EmailAddress, e.WorkleaderID, w.EmployeeName AS WorkleaderName,
+      e.WorkPeriodID FROM Employee e LEFT JOIN Employee w ON w.EmployeeID = e.WorkleaderID WHERE e.EmployeeID = EmployeeID;
+    SELECT e.EmployeeID, e.EmployeeName, e.WorkPeriodID FROM Employee e WHERE e.WorkleaderID = EmployeeID ORDER BY e.EmployeeName;
   END IF;
 END //
 CREATE PROCEDURE Select_DepartmentInformation()
@@ -86,4 +90,56 @@ BEGIN
 END //
 CREATE PROCEDURE Select_DashboardReports()
   SELECT ReportName, ReportURL FROM DashboardReport //
+CREATE PROCEDURE Update_EmployeeInformation(EmployeeID INT, WorkleaderFlag BOOLEAN, AdminFlag BOOLEAN, WorkPeriodID INT,
+  WorkleaderID INT, EmailAddress VARCHAR(100))
+BEGIN
+  IF WorkleaderID = EmployeeID THEN
+    SELECT 'An employee cannot be their own workleader.' AS Message;
+  ELSE
+    UPDATE Employee e SET e.WorkleaderFlag = WorkleaderFlag, e.AdminFlag = AdminFlag, e.WorkPeriodID = WorkPeriodID,
+      e.WorkleaderID = WorkleaderID, e.EmailAddress = EmailAddress WHERE e.EmployeeID = EmployeeID;
+  END IF;
+END //
+CREATE PROCEDURE Update_EmployeeWorkPeriod(EmployeeXML TEXT)
+BEGIN
+  DECLARE i INT DEFAULT 1;
+  WHILE i <= ExtractValue(EmployeeXML, 'count(/EmployeeWorkPeriodUpdate/Employee)') DO
+    UPDATE Employee e SET e.WorkPeriodID = NULLIF(ExtractValue(EmployeeXML, '/EmployeeWorkPeriodUpdate/Employee[$i]/WorkPeriodID'), '')
+      WHERE e.EmployeeID = NULLIF(ExtractValue(EmployeeXML, '/EmployeeWorkPeriodUpdate/Employee[$i]/EmployeeID'), '');
+    SET i = i + 1;
+  END WHILE;
+  SELECT 'Shifts saved.' AS Message;
+END //
+CREATE PROCEDURE Upsert_WorkPeriod(WorkPeriodID INT, DeleteFlag BOOLEAN, WorkPeriodXML TEXT)
+BEGIN
+  DECLARE i INT DEFAULT 1;
+  DECLARE ID INT DEFAULT WorkPeriodID;
+  IF DeleteFlag THEN
+    DELETE FROM WorkPeriodDetail WHERE WorkPeriodDetail.WorkPeriodID = ID;
+    DELETE FROM WorkPeriod WHERE WorkPeriod.WorkPeriodID = ID;
+    UPDATE Employee e SET e.WorkPeriodID = NULL WHERE e.WorkPeriodID = ID;
+  ELSEIF WorkPeriodXML IS NULL THEN
+    SELECT COALESCE(GROUP_CONCAT('<WorkPeriod><WorkPeriodName>', w.WorkPeriodName, '</WorkPeriodName><WorkPeriodDetailID>',
+      d.WorkPeriodDetailID, '</WorkPeriodDetailID><ShiftStartDay>', d.ShiftStartDay, '</ShiftStartDay><ShiftStartTime>',
+      TIME_FORMAT(d.ShiftStartTime, '%H:%i'), '</ShiftStartTime><ShiftEndTime>', TIME_FORMAT(d.ShiftEndTime, '%H:%i'),
+      '</ShiftEndTime></WorkPeriod>' ORDER BY d.WorkPeriodDetailID SEPARATOR ''), '') AS WorkPeriodDetail
+      FROM WorkPeriod w JOIN WorkPeriodDetail d ON d.WorkPeriodID = w.WorkPeriodID WHERE w.WorkPeriodID = ID;
+    SELECT e.EmployeeID, e.EmployeeName FROM Employee e WHERE e.WorkPeriodID = ID ORDER BY e.EmployeeName;
+  ELSE
+    IF ID IS NULL THEN
+      INSERT INTO WorkPeriod (WorkPeriodName) VALUES (ExtractValue(WorkPeriodXML, '/WorkPeriod[1]/WorkPeriodName'));
+      SET ID = LAST_INSERT_ID();
+    ELSE
+      UPDATE WorkPeriod w SET w.WorkPeriodName = ExtractValue(WorkPeriodXML, '/WorkPeriod[1]/WorkPeriodName') WHERE w.WorkPeriodID = ID;
+      DELETE FROM WorkPeriodDetail WHERE WorkPeriodDetail.WorkPeriodID = ID;
+    END IF;
+    WHILE i <= ExtractValue(WorkPeriodXML, 'count(/WorkPeriod)') DO
+      INSERT INTO WorkPeriodDetail (WorkPeriodID, ShiftStartDay, ShiftStartTime, ShiftEndTime) VALUES (ID,
+        ExtractValue(WorkPeriodXML, '/WorkPeriod[$i]/ShiftStartDay'), ExtractValue(WorkPeriodXML, '/WorkPeriod[$i]/ShiftStartTime'),
+        ExtractValue(WorkPeriodXML, '/WorkPeriod[$i]/ShiftEndTime'));
+      SET i = i + 1;
+    END WHILE;
+    SELECT ID AS Message;
+  END IF;
+END //
 DELIMITER ;

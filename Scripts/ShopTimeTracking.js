@@ -11,3 +11,4 @@ function send(url, data, done) {
     request.onload = function () { done(request.responseText); };
     request.send(data);
 }
+function reloadWith(message) { location.search = '?message=' + encodeURIComponent(message); }

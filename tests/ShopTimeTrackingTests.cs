@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Web.Mvc;
 using ShopTimeTracking.Controllers;
+using ShopTimeTracking.Models;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,7 +19,7 @@ namespace ShopTimeTracking.Tests
         public void EachPageHasItsView()
         {
             var root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../..");
-            foreach (var page in new[] { "Index", "Payroll", "PayrollOnly", "JobTime", "Balances", "Admin", "Dashboard" })
+            foreach (var page in new[] { "Index", "Payroll", "PayrollOnly", "JobTime", "Balances", "Admin", "Dashboard", "EditEmployee", "EditShifts" })
                 Assert.True(File.Exists(Path.Combine(root, "Views/ShopTimeTracking", page + ".cshtml")), page);
         }
 
@@ -66,6 +67,56 @@ namespace ShopTimeTracking.Tests
         {
             var reports = (List<List<string>>)((ViewResult)controller.Dashboard()).Model;
             Assert.Contains(reports, report => report[0] == "Hours by job" && report[1].EndsWith("/HoursByJob"));
+        }
+    
+
+        private EmployeeModel Employee(int employeeId)
+        {
+            return (EmployeeModel)controller.GetEmployeeInformation(employeeId).Data;
+        }
+
+        [Fact]
+        public void EmployeeIsEditedWithTheShiftsOfTheTeam()
+        {
+            var bob = Employee(1002);
+            Assert.Equal("Alice Admin", bob.workleaderName);
+            Assert.Equal(new[] { "1003", "1004" }, bob.employeeShifts.Select(member => member[0]));
+            Assert.Null(controller.SubmitEditEmployee(1002, 2, 1001, "bob@shop.example", true, true,
+                "<EmployeeWorkPeriodUpdate><Employee><EmployeeID>1003</EmployeeID><WorkPeriodID>2</WorkPeriodID></Employee></EmployeeWorkPeriodUpdate>"));
+            bob = Employee(1002);
+            Assert.Equal(2, bob.workPeriodID);
+            Assert.Equal("bob@shop.example", bob.emailAddress);
+            Assert.True(bob.adminFlag);
+            Assert.Equal("2", bob.employeeShifts[0][2]);
+            Assert.Equal("An employee cannot be their own workleader.", controller.SubmitEditEmployee(1002, 1, 1002, null, true, false, null));
+            Assert.Equal(1001, Employee(1002).workleaderID);
+        }
+
+        [Fact]
+        public void ShiftIsCreatedUpdatedAndDeleted()
+        {
+            var day = (ShiftModel)controller.GetShiftInformation(1).Data;
+            Assert.Equal("Day Shift", day.shiftName);
+            Assert.Equal(new[] { "Monday", "Tuesday" }, day.shifts.Select(detail => detail.startDate));
+            Assert.Equal(15, day.shifts[0].endTime.Hour);
+            Assert.Contains(day.employeeShifts, employee => employee[1] == "Alice Admin");
+
+            Func<string, string, string> period = (name, dayName) => "<WorkPeriod><WorkPeriodName>" + name + "</WorkPeriodName><WorkPeriodDetailID></WorkPeriodDetailID><ShiftStartDay>"
+                + dayName + "</ShiftStartDay><ShiftStartTime>12:00</ShiftStartTime><ShiftEndTime>20:30</ShiftEndTime></WorkPeriod>";
+            Assert.Equal("Shifts saved.", controller.EditShiftsSubmit(null, period("Late", "Friday") + period("Late", "Saturday"), false, null, null));
+            var late = controller.GetShifts().Single(shift => shift.shiftName == "Late").shiftID;
+            Assert.Equal(2, ((ShiftModel)controller.GetShiftInformation(late).Data).shifts.Count);
+
+            controller.EditShiftsSubmit(late, period("Evening", "Sunday"), false, "1005",
+                "<Employee><EmployeeID>1001</EmployeeID><WorkPeriodID>" + late + "</WorkPeriodID></Employee>");
+            var evening = (ShiftModel)controller.GetShiftInformation(late).Data;
+            Assert.Equal("Evening", evening.shiftName);
+            Assert.Equal("Sunday", evening.shifts.Single().startDate);
+            Assert.Equal(new[] { "1001", "1005" }, evening.employeeShifts.Select(employee => employee[0]));
+
+            Assert.Null(controller.EditShiftsSubmit(late, "", true, "", ""));
+            Assert.DoesNotContain(controller.GetShifts(), shift => shift.shiftID == late);
+            Assert.Null(Employee(1001).workPeriodID);
         }
     }
 }
