@@ -142,4 +142,71 @@ BEGIN
     SELECT ID AS Message;
   END IF;
 END //
+CREATE PROCEDURE Select_ShiftAndJobTime(EmployeeID INT, PunchDate DATETIME)
+  SELECT p.PunchID, p.PunchType, p.Location, p.PunchTime FROM ShiftPunch p
+  WHERE p.EmployeeID = EmployeeID AND DATE(p.PunchTime) = DATE(PunchDate) ORDER BY p.PunchTime //
+CREATE PROCEDURE Upsert_ShiftTime(PunchTimeXML TEXT)
+BEGIN
+  DECLARE i INT DEFAULT 1;
+  DECLARE ID INT;
+  WHILE i <= ExtractValue(PunchTimeXML, 'count(/Punch)') DO
+    SET ID = NULLIF(ExtractValue(PunchTimeXML, '/Punch[$i]/PunchID'), '');
+    IF ExtractValue(PunchTimeXML, '/Punch[$i]/DeleteFlag') = 'true' THEN
+      DELETE FROM ShiftPunch WHERE PunchID = ID;
+    ELSEIF ID IS NULL THEN
+      INSERT INTO ShiftPunch (EmployeeID, PunchType, Location, PunchTime) VALUES (ExtractValue(PunchTimeXML, '/Punch[$i]/EmployeeID'),
+        ExtractValue(PunchTimeXML, '/Punch[$i]/PunchType'), ExtractValue(PunchTimeXML, '/Punch[$i]/Location'),
+        ExtractValue(PunchTimeXML, '/Punch[$i]/PunchTime'));
+    ELSE
+      UPDATE ShiftPunch SET PunchType = ExtractValue(PunchTimeXML, '/Punch[$i]/PunchType'),
+        Location = ExtractValue(PunchTimeXML, '/Punch[$i]/Location'), PunchTime = ExtractValue(PunchTimeXML, '/Punch[$i]/PunchTime')
+        WHERE PunchID = ID;
+    END IF;
+    SET i = i + 1;
+  END WHILE;
+  SELECT 'Punches saved.' AS Message;
+END //
+CREATE PROCEDURE Select_OvertimeInformation()
+  SELECT o.OvertimeID, o.EmployeeID, e.EmployeeName, o.OvertimeStartTime, o.OvertimeEndTime, o.WorkleaderID, w.EmployeeName AS WorkleaderName
+  FROM Overtime o JOIN Employee e ON e.EmployeeID = o.EmployeeID LEFT JOIN Employee w ON w.EmployeeID = o.WorkleaderID
+  ORDER BY o.OvertimeStartTime //
+CREATE PROCEDURE Upsert_Overtime(OvertimeXML TEXT)
+BEGIN
+  DECLARE ID INT DEFAULT NULLIF(ExtractValue(OvertimeXML, '/Overtime/OvertimeID'), '');
+  DECLARE StartTime DATETIME DEFAULT ExtractValue(OvertimeXML, '/Overtime/OvertimeStartTime');
+  DECLARE EndTime DATETIME DEFAULT ExtractValue(OvertimeXML, '/Overtime/OvertimeEndTime');
+  IF ExtractValue(OvertimeXML, '/Overtime/DeleteFlag') = 'true' THEN
+    DELETE FROM Overtime WHERE OvertimeID = ID;
+    SELECT 'Overtime deleted.' AS Message;
+  ELSEIF EndTime <= StartTime THEN
+    SELECT 'Not saved: the end must come after the start.' AS Message;
+  ELSE
+    INSERT INTO Overtime (OvertimeID, EmployeeID, WorkleaderID, OvertimeStartTime, OvertimeEndTime) VALUES (ID,
+      ExtractValue(OvertimeXML, '/Overtime/EmployeeID'), NULLIF(ExtractValue(OvertimeXML, '/Overtime/WorkleaderID'), ''), StartTime, EndTime)
+      ON DUPLICATE KEY UPDATE EmployeeID = VALUES(EmployeeID), WorkleaderID = VALUES(WorkleaderID),
+        OvertimeStartTime = StartTime, OvertimeEndTime = EndTime;
+    SELECT 'Overtime saved.' AS Message;
+  END IF;
+END //
+CREATE PROCEDURE Select_TimeOffInformation()
+  SELECT t.TimeOffID, t.EmployeeID, e.EmployeeName, t.TimeOffTypeID, t.TimeOffStartTime, t.TimeOffEndTime, t.WorkleaderID,
+    w.EmployeeName AS WorkleaderName
+  FROM TimeOff t JOIN Employee e ON e.EmployeeID = t.EmployeeID LEFT JOIN Employee w ON w.EmployeeID = t.WorkleaderID
+  ORDER BY t.TimeOffStartTime //
+CREATE PROCEDURE Upsert_TimeOff(TimeOffID INT, EmployeeID INT, WorkleaderID INT, TimeOffStartTime DATETIME, TimeOffEndTime DATETIME,
+  TimeOffTypeID INT, DeleteFlag BOOLEAN)
+BEGIN
+  IF DeleteFlag THEN
+    DELETE FROM TimeOff WHERE TimeOff.TimeOffID = TimeOffID;
+    SELECT 'Time off deleted.' AS Message;
+  ELSEIF TimeOffEndTime <= TimeOffStartTime THEN
+    SELECT 'Not saved: the end must come after the start.' AS Message;
+  ELSE
+    INSERT INTO TimeOff (TimeOffID, EmployeeID, WorkleaderID, TimeOffTypeID, TimeOffStartTime, TimeOffEndTime)
+      VALUES (TimeOffID, EmployeeID, WorkleaderID, TimeOffTypeID, TimeOffStartTime, TimeOffEndTime)
+      ON DUPLICATE KEY UPDATE EmployeeID = VALUES(EmployeeID), WorkleaderID = VALUES(WorkleaderID), TimeOffTypeID = VALUES(TimeOffTypeID),
+        TimeOffStartTime = VALUES(TimeOffStartTime), TimeOffEndTime = VALUES(TimeOffEndTime);
+    SELECT 'Time off saved.' AS Message;
+  END IF;
+END //
 DELIMITER ;

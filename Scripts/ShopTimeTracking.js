@@ -12,3 +12,7 @@ function send(url, data, done) {
     request.send(data);
 }
 function reloadWith(message) { location.search = '?message=' + encodeURIComponent(message); }
+function dateTime(json) {
+    var date = new Date(parseInt(json.substr(6)));
+    return new Date(date - date.getTimezoneOffset() * 60000).toISOString().substr(0, 16);
+}

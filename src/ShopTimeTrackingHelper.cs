@@ -15,5 +15,11 @@ namespace ShopTimeTracking.Controllers
             "SHP",
             "UM"
         };
+        public static readonly string[,] TimeOffTypes =
+        {
+            {"1", "Vacation"},
+            {"2", "Sick"},
+            {"3", "Personal"},
+        };
     }
 }

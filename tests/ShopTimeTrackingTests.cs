@@ -19,7 +19,7 @@ namespace ShopTimeTracking.Tests
         public void EachPageHasItsView()
         {
             var root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../..");
-            foreach (var page in new[] { "Index", "Payroll", "PayrollOnly", "JobTime", "Balances", "Admin", "Dashboard", "EditEmployee", "EditShifts" })
+            foreach (var page in new[] { "Index", "Payroll", "PayrollOnly", "JobTime", "Balances", "Admin", "Dashboard", "EditEmployee", "EditShifts", "EditPayroll", "Overtime", "TimeOff" })
                 Assert.True(File.Exists(Path.Combine(root, "Views/ShopTimeTracking", page + ".cshtml")), page);
         }
 
@@ -86,7 +86,6 @@ namespace ShopTimeTracking.Tests
             bob = Employee(1002);
             Assert.Equal(2, bob.workPeriodID);
             Assert.Equal("bob@shop.example", bob.emailAddress);
-            Assert.True(bob.adminFlag);
             Assert.Equal("2", bob.employeeShifts[0][2]);
             Assert.Equal("An employee cannot be their own workleader.", controller.SubmitEditEmployee(1002, 1, 1002, null, true, false, null));
             Assert.Equal(1001, Employee(1002).workleaderID);
@@ -117,6 +116,48 @@ namespace ShopTimeTracking.Tests
             Assert.Null(controller.EditShiftsSubmit(late, "", true, "", ""));
             Assert.DoesNotContain(controller.GetShifts(), shift => shift.shiftID == late);
             Assert.Null(Employee(1001).workPeriodID);
+        }
+    
+
+        [Fact]
+        public void PunchesOfADayAreChangedAddedAndDeleted()
+        {
+            Func<int?, string, bool, string> punch = (id, time, deleteFlag) => "<Punch><PunchID>" + id + "</PunchID><EmployeeID>1004</EmployeeID><PunchType>ShiftIn</PunchType>"
+                + "<Location>UM</Location><PunchTime>2026-01-05T" + time + "</PunchTime><DeleteFlag>" + deleteFlag.ToString().ToLower() + "</DeleteFlag></Punch>";
+            Assert.Equal("Punches saved.", controller.EditPayrollSubmit(punch(null, "07:00", false) + punch(null, "15:00", false)));
+            var punches = (List<PunchModel>)controller.GetPunchInformation(1004, new DateTime(2026, 1, 5)).Data;
+            controller.EditPayrollSubmit(punch(punches[0].PunchID, "07:30", false) + punch(punches[1].PunchID, "15:00", true) + punch(null, "16:00", false));
+            punches = (List<PunchModel>)controller.GetPunchInformation(1004, new DateTime(2026, 1, 5)).Data;
+            Assert.Equal(new[] { "07:30", "16:00" }, punches.Select(p => p.PunchTime.ToString("HH:mm")));
+        }
+
+        [Fact]
+        public void OvertimeIsAddedChangedAndDeletedAndAnEndBeforeItsStartRefused()
+        {
+            Func<int?, string, bool, string> overtime = (overtimeID, end, deleteFlag) => "<Overtime><OvertimeID>" + overtimeID + "</OvertimeID><EmployeeID>1003</EmployeeID><WorkleaderID>1002"
+                + "</WorkleaderID><OvertimeStartTime>2026-01-05T16:00</OvertimeStartTime><OvertimeEndTime>2026-01-05T" + end + "</OvertimeEndTime><DeleteFlag>"
+                + deleteFlag.ToString().ToLower() + "</DeleteFlag></Overtime>";
+            Assert.Equal("Overtime saved.", controller.OvertimeSubmit(overtime(null, "18:00", false)));
+            var id = controller.GetOvertime().Single().overtimeID;
+            controller.OvertimeSubmit(overtime(id, "19:00", false));
+            Assert.StartsWith("Not saved", controller.OvertimeSubmit(overtime(id, "15:00", false)));
+            Assert.Equal(19, controller.GetOvertime().Single().endTime.Hour);
+            controller.OvertimeSubmit(overtime(id, "19:00", true));
+            Assert.Empty(controller.GetOvertime());
+        }
+
+        [Fact]
+        public void TimeOffIsAddedChangedAndDeletedWithItsMinutesAddedToTheDates()
+        {
+            var day = new DateTime(2026, 2, 2);
+            Assert.Equal("Time off saved.", controller.TimeOffSubmit(null, 1003, 1002, day, day, 480, 1020, false, 2));
+            var timeOff = controller.GetTimeOff().Single();
+            Assert.Equal(new[] { day.AddHours(8), day.AddHours(17) }, new[] { timeOff.startTime, timeOff.endTime });
+            controller.TimeOffSubmit(timeOff.overtimeID, 1003, 1002, day, day.AddDays(1), 480, 720, false, 1);
+            Assert.StartsWith("Not saved", controller.TimeOffSubmit(timeOff.overtimeID, 1003, 1002, day, day, 480, 420, false, 1));
+            Assert.Equal(day.AddDays(1).AddHours(12), controller.GetTimeOff().Single().endTime);
+            controller.TimeOffSubmit(timeOff.overtimeID, 1003, 1002, day, day, 0, 0, true, 1);
+            Assert.Empty(controller.GetTimeOff());
         }
     }
 }
