@@ -33,7 +33,6 @@ namespace ShopTimeTracking.Tests
             Assert.Equal("SHP", controller.GetDepartments().Single(d => d.departmentNumber == "200").locationAbbreviation);
             Assert.Contains(controller.GetShifts(), s => s.shiftName == "Night Shift");
         }
-    
 
         [Fact]
         public void PunchIsRecordedAndARepeatedPunchTypeRefused()
@@ -52,7 +51,6 @@ namespace ShopTimeTracking.Tests
             Assert.False(controller.CheckJobNumber(6001, "FAB", 1005));
             Assert.Equal("2.5 hours booked to job 6001 at SHP as overtime.", controller.JobTimeSubmit(1005, "SHP", 3, 2.5f, 6001, "true"));
         }
-    
 
         [Fact]
         public void AdminPinIsAcceptedOnlyForAnAdminsOwnPin()
@@ -68,7 +66,6 @@ namespace ShopTimeTracking.Tests
             var reports = (List<List<string>>)((ViewResult)controller.Dashboard()).Model;
             Assert.Contains(reports, report => report[0] == "Hours by job" && report[1].EndsWith("/HoursByJob"));
         }
-    
 
         private EmployeeModel Employee(int employeeId)
         {
@@ -117,7 +114,6 @@ namespace ShopTimeTracking.Tests
             Assert.DoesNotContain(controller.GetShifts(), shift => shift.shiftID == late);
             Assert.Null(Employee(1001).workPeriodID);
         }
-    
 
         [Fact]
         public void PunchesOfADayAreChangedAddedAndDeleted()
