@@ -66,10 +66,10 @@ namespace ShopTimeTracking.Controllers
                     command.CommandType = CommandType.StoredProcedure;
                     command.Parameters.AddWithValue("@EmployeeID", employeeID);
                     command.Parameters.AddWithValue("@Location", location);
-                    command.Parameters.AddWithValue("@DepartmentID ", department);
-                    command.Parameters.AddWithValue("@TimeEntry ", jobTime);
-                    command.Parameters.AddWithValue("@OrderNumber ", jobNumber);
-                    command.Parameters.AddWithValue("@OvertimeFlag ", overTimeFlag == "true" ? true : false);
+                    command.Parameters.AddWithValue("@DepartmentID", department);
+                    command.Parameters.AddWithValue("@TimeEntry", jobTime);
+                    command.Parameters.AddWithValue("@OrderNumber", jobNumber);
+                    command.Parameters.AddWithValue("@OvertimeFlag", overTimeFlag == "true" ? true : false);
                     connection.Open();
                     using (SqlDataReader reader = command.ExecuteReader())
                     {
@@ -176,9 +176,9 @@ namespace ShopTimeTracking.Controllers
                     command.Parameters.AddWithValue("@EmployeeID", employeeId);
                     command.Parameters.Add("@WorkleaderFlag", System.Data.SqlDbType.Bit).Value = workleadFlag;
                     command.Parameters.Add("@AdminFlag", System.Data.SqlDbType.Bit).Value = sysAdminFlag;
-                    command.Parameters.AddWithValue("@WorkPeriodID ", shiftID);
-                    command.Parameters.AddWithValue("@WorkleaderID ", workleadID);
-                    command.Parameters.AddWithValue("@EmailAddress ", email);
+                    command.Parameters.AddWithValue("@WorkPeriodID", shiftID);
+                    command.Parameters.AddWithValue("@WorkleaderID", workleadID);
+                    command.Parameters.AddWithValue("@EmailAddress", email);
                     connection.Open();
                     using (SqlDataReader reader = command.ExecuteReader())
                     {
@@ -310,11 +310,11 @@ namespace ShopTimeTracking.Controllers
                 {
                     command.CommandType = CommandType.StoredProcedure;
                     command.Parameters.AddWithValue("@TimeOffID", overtimeID);
-                    command.Parameters.AddWithValue("@EmployeeID ", employeeId);
-                    command.Parameters.AddWithValue("@WorkleaderID ", workleaderID);
-                    command.Parameters.AddWithValue("@TimeOffStartTime  ", overtimeStartDate);
-                    command.Parameters.AddWithValue("@TimeOffEndTime  ", overtimeEndDate);
-                    command.Parameters.AddWithValue("@TimeOffTypeID  ", timeOffType);
+                    command.Parameters.AddWithValue("@EmployeeID", employeeId);
+                    command.Parameters.AddWithValue("@WorkleaderID", workleaderID);
+                    command.Parameters.AddWithValue("@TimeOffStartTime", overtimeStartDate);
+                    command.Parameters.AddWithValue("@TimeOffEndTime", overtimeEndDate);
+                    command.Parameters.AddWithValue("@TimeOffTypeID", timeOffType);
                     command.Parameters.Add("@DeleteFlag", System.Data.SqlDbType.Bit).Value = deleteFlag;
                     connection.Open();
                     using (SqlDataReader reader = command.ExecuteReader())

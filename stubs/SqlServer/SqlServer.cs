@@ -53,7 +53,7 @@ public class SqlCommand : IDisposable
         {
             foreach (var name in names)
             {
-                var given = Parameters.Items.LastOrDefault(p => p.ParameterName.Trim().TrimStart('@').Equals(name, StringComparison.OrdinalIgnoreCase));
+                var given = Parameters.Items.LastOrDefault(p => p.ParameterName.TrimStart('@').Equals(name, StringComparison.OrdinalIgnoreCase));
                 call.Parameters.AddWithValue("@" + name, given?.Value ?? DBNull.Value);
             }
             var tables = new List<DataTable>();
