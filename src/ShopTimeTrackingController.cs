@@ -69,7 +69,7 @@ namespace ShopTimeTracking.Controllers
                     command.Parameters.AddWithValue("@DepartmentID", department);
                     command.Parameters.AddWithValue("@TimeEntry", jobTime);
                     command.Parameters.AddWithValue("@OrderNumber", jobNumber);
-                    command.Parameters.AddWithValue("@OvertimeFlag", overTimeFlag == "true" ? true : false);
+                    command.Parameters.AddWithValue("@OvertimeFlag", overTimeFlag == "true");
                     connection.Open();
                     using (SqlDataReader reader = command.ExecuteReader())
                     {
