@@ -350,7 +350,7 @@ namespace ShopTimeTracking.Controllers
                             return null;
                         }
                         reader.Read();
-                        var empArray = (employeeIDList ?? "").ToString().Split(',');
+                        var empArray = (employeeIDList ?? "").Split(',');
                         var empStringBuilder = "<EmployeeWorkPeriodUpdate>";
                         for (var i = 0; i < empArray.Count(); i++) {
                             empStringBuilder = empStringBuilder +
